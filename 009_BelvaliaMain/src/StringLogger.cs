@@ -102,6 +102,11 @@ namespace BelvaliaMain
 
         #region ILogger メンバ
 
+        public void LogSetMachineInstructionQueues(int frameNumber, int machineId, MachineInstructionQueue machineInstructionQueue)
+        {
+            logs[machineId] = machineInstructionQueue.GetString();
+        }
+
         public void LogMachinePollInstruction(int frameNumber, int machineId, int instruction)
         {
         }
