@@ -187,7 +187,8 @@ namespace ContestServer
                     lastResult.session = currentSession;
                     lastResult.ownerMap = query["owner_map"];
                     lastResult.provisionMap = query["provision_map"];
-                    lastResult.states = query.GetValues("state") ?? new string[0];
+                    // WebClient sends the repeated "state" fields as one comma-joined value.
+                    lastResult.states = (query["state"] ?? "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     return Ok("result", "");
             }
             return Error("result", "unknown call " + path);
