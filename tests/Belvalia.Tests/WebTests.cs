@@ -146,4 +146,27 @@ public class WebTests
             Assert.Equal("invalid token", ResultConverter.ToBattleStateForPlayer(host.Upload("nobody", "1", "1", "1"), state, out session));
         }
     }
+
+    [Fact]
+    public void FailuresComeBackAsMarkersAndLeaveTheStateAlone()
+    {
+        using (ContestServerHost host = new ContestServerHost())
+        {
+            host.CreateGame(2);
+            DataWebPipeline pipeline = new DataWebPipeline(1, "wrong", host.Url);
+            GameInformation info = pipeline.InputGameInformation();
+            Assert.Throws<DataIOException>(() => pipeline.InputMachineInstructionQueues(info));
+            Assert.Equal("connection error", new HttpRequester("http://localhost:1").DownloadBattleStateForOperator("1"));
+
+            BattleState state = new BattleState(new GameConfiguration(), info, null);
+            int session;
+            Assert.Equal("connection error", ResultConverter.ToBattleState("", state, out session));
+            Assert.Equal("time out", ResultConverter.ToBattleState("time out", state, out session));
+            Assert.Equal("NG", ResultConverter.ToBattleState(new HttpRequester(host.Url).DownloadBattleStateForOperator("1"), state, out session));
+            Assert.Equal(ContestServerHost.NewPositions()[5], state.machineStates[5].position);
+            GameInformation none;
+            Assert.Equal("Unknown Error", ResultConverter.ToGameInformationForPlayer("<data><status>NG</status></data>", out none));
+            Assert.Null(none);
+        }
+    }
 }
