@@ -38,14 +38,14 @@ namespace Belvalia.Extension {
                 }
                 battleState.RunFrame();
                 processedFrame++;
-                // The session count rises after the frame one short of a boundary.
-                if (processedFrame % gameConfiguration.sessionLength == gameConfiguration.sessionLength - 1) {
+                // The session count rises at each session boundary.
+                if (processedFrame % gameConfiguration.sessionLength == 0) {
                     processedSession++;
                 }
             }
-            // Once the session limit is reached, the state goes to idle and is reported, so later
-            // calls return at once.
-            if (processedSession >= gameInformation.sessionLimit) {
+            // The session number starts at 1, so once sessionLimit sessions have run the state goes
+            // to idle and is reported, and later calls return at once.
+            if (processedSession > gameInformation.sessionLimit) {
                 dataPipeline.OutputProcessState(processState = ProcessState.IDLING);
             }
         }

@@ -83,9 +83,10 @@ public class ExtensionTests
         for (int i = 0; i < 1000 && processor.GetProcessState() == ProcessState.RUNNING; i++) processor.UpdateSynchronized();
         Assert.Equal(ProcessState.IDLING, processor.GetProcessState());
         Assert.Equal(ProcessState.IDLING, pipeline.states[pipeline.states.Count - 1]);
-        int frame = processor.GetProcessedFrame();
+        // It idles only once all three sessions have run.
+        Assert.Equal(3 * 180, processor.GetProcessedFrame());
         processor.UpdateSynchronized();
-        Assert.Equal(frame, processor.GetProcessedFrame());
+        Assert.Equal(3 * 180, processor.GetProcessedFrame());
     }
 }
 
