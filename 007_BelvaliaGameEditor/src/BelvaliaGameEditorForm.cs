@@ -224,22 +224,24 @@ namespace BelvaliaGameEditor
 			if (saveFileDialog.ShowDialog() == DialogResult.OK)
 				try
 				{
-					StreamWriter streamWriter = new StreamWriter(saveFileDialog.FileName);
-					streamWriter.WriteLine(this.textBox_GameTitle.Text);
-					streamWriter.WriteLine(((Session)this.comboBox_SessionLimit.SelectedItem).number);
-					for (int i = 0; i < comboBox_Team.Length; i++)
+					// The writer is closed even when a write fails.
+					using (StreamWriter streamWriter = new StreamWriter(saveFileDialog.FileName))
 					{
-						streamWriter.WriteLine(((Team)comboBox_Team[i].SelectedItem).teamId);
-						streamWriter.WriteLine(initialPositions[i * 3] + " " + initialPositions[i * 3 + 1] + " " + initialPositions[i * 3 + 2]);
+						streamWriter.WriteLine(this.textBox_GameTitle.Text);
+						streamWriter.WriteLine(((Session)this.comboBox_SessionLimit.SelectedItem).number);
+						for (int i = 0; i < comboBox_Team.Length; i++)
+						{
+							streamWriter.WriteLine(((Team)comboBox_Team[i].SelectedItem).teamId);
+							streamWriter.WriteLine(initialPositions[i * 3] + " " + initialPositions[i * 3 + 1] + " " + initialPositions[i * 3 + 2]);
+						}
+						for (int i = 0; i < map.height; i++)
+						{
+							streamWriter.Write(map.cells[i * map.width]);
+							for (int j = 1; j < map.width; j++)
+								streamWriter.Write(" " + map.cells[i * map.width + j]);
+							streamWriter.WriteLine();
+						}
 					}
-					for (int i = 0; i < map.height; i++)
-					{
-						streamWriter.Write(map.cells[i * map.width]);
-						for (int j = 1; j < map.width; j++)
-							streamWriter.Write(" " + map.cells[i * map.width + j]);
-						streamWriter.WriteLine();
-					}
-					streamWriter.Close();
 				}
 				catch (IOException)
 				{
@@ -252,11 +254,15 @@ namespace BelvaliaGameEditor
 			OpenFileDialog openFileDialog = new OpenFileDialog();
 			openFileDialog.Filter = "Game Information|*.txt";
 			openFileDialog.RestoreDirectory = true;
+			StreamReader streamReader = null;
 			if (openFileDialog.ShowDialog() == DialogResult.OK)
 				try
 				{
-					StreamReader streamReader = new StreamReader(openFileDialog.FileName);
-					this.textBox_GameTitle.Text = streamReader.ReadLine();
+					streamReader = new StreamReader(openFileDialog.FileName);
+					// The title, positions and map are read into copies and taken only once the
+					// whole file has been read, so a broken file leaves them as they were.
+					string gameTitle = streamReader.ReadLine();
+					int[] positions = new int[initialPositions.Length], cells = new int[map.cells.Length];
 					int sessionLimit = int.Parse(streamReader.ReadLine());
 					for (int i = 0; i < this.comboBox_SessionLimit.Items.Count; i++)
 						if (((Session)this.comboBox_SessionLimit.Items[i]).number == sessionLimit)
@@ -269,19 +275,23 @@ namespace BelvaliaGameEditor
 								this.comboBox_Team[i].SelectedIndex = j;
 						string[] sa = streamReader.ReadLine().Split(new char[] { ' ' });
 						for (int j = 0; j < 3; j++)
-							initialPositions[i * 3 + j] = int.Parse(sa[j]);
+							positions[i * 3 + j] = int.Parse(sa[j]);
 					}
 					for (int i = 0; i < map.height; i++)
 					{
 						string[] sa = streamReader.ReadLine().Split(new char[] { ' ' });
 						for (int j = 0; j < map.width; j++)
-							this.map.cells[i * map.width + j] = int.Parse(sa[j]);
+							cells[i * map.width + j] = int.Parse(sa[j]);
 					}
 					streamReader.Close();
+					this.textBox_GameTitle.Text = gameTitle;
+					initialPositions = positions;
+					map.cells = cells;
 					this.pictureBox_Map.Invalidate();
 				}
-				catch (IOException)
+				catch (Exception)
 				{
+					if (streamReader != null) streamReader.Close();
 					MessageBox.Show(Messages.FailedToLoadTheFile);
 				}
 		}
@@ -382,6 +392,11 @@ namespace BelvaliaGameEditor
 					}
 				}
 			}
+			if (teamList.Count == 0)
+			{
+				MessageBox.Show(Messages.FailedToDownloadTheTeamAccounts, this.Text);
+				return false;
+			}
 			teams = teamList.ToArray();
 			SaveTeamAccounts(this.teamAccountsFileName);
 			return true;
@@ -389,9 +404,10 @@ namespace BelvaliaGameEditor
 
 		private bool LoadTeamAccounts(String fileName)
 		{
+			StreamReader fileReader = null;
 			try
 			{
-				StreamReader fileReader = new StreamReader(fileName);
+				fileReader = new StreamReader(fileName);
 				List<Team> teamList = new List<Team>();
 				while (!fileReader.EndOfStream)
 				{
@@ -402,10 +418,12 @@ namespace BelvaliaGameEditor
 				fileReader.Close();
 				teams = teamList.ToArray();
 			}
-			catch (FileNotFoundException) {
+			catch (Exception) {
+				if (fileReader != null) fileReader.Close();
 				return false;
 			}
-			return true;
+			// An empty file holds no team to select, so it counts as no file.
+			return teams.Length > 0;
 		}
 		private bool SaveTeamAccounts(String fileName)
 		{

@@ -20,13 +20,13 @@ public class ContestServerHost : IDisposable
     public readonly string Url;
     readonly ContestServer.ContestServer server;
 
-    public ContestServerHost()
+    public ContestServerHost(string accountsFile = null)
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = new ContestServer.ContestServer(port, ContestId, Password, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "actokens.dat"));
+        server = new ContestServer.ContestServer(port, ContestId, Password, accountsFile ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "actokens.dat"));
         server.Start();
         Url = "http://localhost:" + port;
         GeneralConfig.SetUrlPrefix(Url);

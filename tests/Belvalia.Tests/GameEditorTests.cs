@@ -106,6 +106,14 @@ public class GameEditorTests
                 Assert.Equal("Seven", Ui.Get<ComboBox>(form, "comboBox_Team3").Text);
                 Assert.Equal(cells, form.map.cells);
                 Assert.Equal(positions, form.initialPositions);
+
+                // A file that ends early is a failed load and leaves the game as it was.
+                File.WriteAllLines(dialogs.FileName, new string[] { "Broken", "20", "1", "0 1 2", "2" });
+                Ui.Call(form, "button_Open_Click");
+                Assert.Equal("Failed to load the file.", dialogs.Messages[dialogs.Messages.Count - 1]);
+                Assert.Equal("Saved Game", Ui.Get<TextBox>(form, "textBox_GameTitle").Text);
+                Assert.Equal(cells, form.map.cells);
+                Assert.Equal(positions, form.initialPositions);
             }
         }
         finally { Close(form); }
@@ -130,6 +138,22 @@ public class GameEditorTests
                 Assert.Equal(18, File.ReadAllLines("teamaccounts.dat").Length);
             }
             finally { Close(form); }
+        }
+
+        // A page with no team is a failed download: nothing is cached and the numbered teams are offered.
+        string noAccounts = Path.GetTempFileName();
+        using (ContestServerHost host = new ContestServerHost(noAccounts))
+        using (Dialogs dialogs = new Dialogs())
+        {
+            BelvaliaGameEditorForm form = Open(false);
+            try
+            {
+                Assert.Equal("Failed to download the team accounts.", dialogs.Messages[1]);
+                Assert.False(File.Exists("teamaccounts.dat"));
+                Assert.Equal(1000, Ui.Get<ComboBox>(form, "comboBox_Team6").Items.Count);
+                Assert.Equal(5, Ui.Get<ComboBox>(form, "comboBox_Team6").SelectedIndex);
+            }
+            finally { Close(form); File.Delete(noAccounts); }
         }
     }
 
