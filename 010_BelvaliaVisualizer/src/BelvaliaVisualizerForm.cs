@@ -235,8 +235,13 @@ namespace BelvaliaVisualizer {
 
 			label_Output.Text = Messages.LoadingGameInformation;
 
-			// int.Parse throws on an empty or non-numeric contest ID, and nothing here catches it.
-			DataWebReadonlyPipeline pipeline = new DataWebReadonlyPipeline( int.Parse( textBox_ContestId.Text ), textBox_ContestPassword.Text, GeneralConfig.GetUrlPrefix() );
+			// An empty or non-numeric contest ID fails the connection, and Connect stays enabled.
+			int contestId;
+			if ( !int.TryParse( textBox_ContestId.Text, out contestId ) ) {
+				label_Output.Text = Messages.FailedToConnect;
+				return;
+			}
+			DataWebReadonlyPipeline pipeline = new DataWebReadonlyPipeline( contestId, textBox_ContestPassword.Text, GeneralConfig.GetUrlPrefix() );
 
 			synchronizedGameProcessor = new SynchronizedWebGameProcessor( gameConfiguration, pipeline, null );
 			synchronizedGameProcessor.Prepare();
@@ -451,17 +456,17 @@ namespace BelvaliaVisualizer {
 				}
 			}
 
-			e.Graphics.DrawString( gameInformation.gameTitle, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 8, 8 );
+			e.Graphics.DrawString( gameInformation.gameTitle, Font, Brushes.White, 8, 8 );
 
 			if ( showFrame ) {
 				// (frame + 179) / sessionLength rounds up. For example, frame 1 through frame 180
 				// show as session 1 when the session length is 180.
-				e.Graphics.DrawString( "session: " + ( ( frame + 179 ) / gameConfiguration.sessionLength ) + "/" + gameInformation.sessionLimit, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 500, 8 );
+				e.Graphics.DrawString( "session: " + ( ( frame + 179 ) / gameConfiguration.sessionLength ) + "/" + gameInformation.sessionLimit, Font, Brushes.White, 500, 8 );
 				// Shows the frame within its session as 1 to sessionLength instead of 0 to
 				// sessionLength - 1.
-				e.Graphics.DrawString( "frame: " + ( ( frame - 1 ) % gameConfiguration.sessionLength + 1 ) + "/" + gameConfiguration.sessionLength, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 628, 8 );
+				e.Graphics.DrawString( "frame: " + ( ( frame - 1 ) % gameConfiguration.sessionLength + 1 ) + "/" + gameConfiguration.sessionLength, Font, Brushes.White, 628, 8 );
 			} else {
-				e.Graphics.DrawString( "session: " + synchronizedSession + "/" + gameInformation.sessionLimit, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 500, 8 );
+				e.Graphics.DrawString( "session: " + synchronizedSession + "/" + gameInformation.sessionLimit, Font, Brushes.White, 500, 8 );
 			}
 
 			if ( !showResult ) {
@@ -469,31 +474,31 @@ namespace BelvaliaVisualizer {
 				// px block.
 				for ( int i = 1; i < gameInformation.teamIds.Length; i++ ) {
 					e.Graphics.DrawImage( pictureBox_Pallet.Image, new Rectangle( 500, 24 + ( i - 1 ) * 64, 12, 12 ), new Rectangle( 24, 84 + ( i - 1 ) * 12, 12, 12 ), GraphicsUnit.Pixel );
-					e.Graphics.DrawString( gameInformation.teamNames[i] + "(" + gameInformation.collegeNames[i] + ", ID:" + gameInformation.teamIds[i] + ")", Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 512, 24 + ( i - 1 ) * 64 );
+					e.Graphics.DrawString( gameInformation.teamNames[i] + "(" + gameInformation.collegeNames[i] + ", ID:" + gameInformation.teamIds[i] + ")", Font, Brushes.White, 512, 24 + ( i - 1 ) * 64 );
 
 					for ( int j = 0; j < 3; j++ ) {
 						e.Graphics.DrawImage( pictureBox_Pallet.Image, new Rectangle( 512, 24 + ( i - 1 ) * 64 + 16 + j * 16, 12, 12 ), new Rectangle( j * 12, 12 + ( i - 1 ) * 12, 12, 12 ), GraphicsUnit.Pixel );
 
 						if ( showFrame ) {
 							// Machines of team i occupy indices (i - 1) * 3 to (i - 1) * 3 + 2.
-							e.Graphics.DrawString( "r: " + battleState.machineStates[( i - 1 ) * 3 + j].quantityOfWater, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 528, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
-							e.Graphics.DrawString( "w: " + battleState.machineStates[( i - 1 ) * 3 + j].waitTime, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 576, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
-							e.Graphics.DrawString( "i: " + battleState.machineInstructionQueues[( i - 1 ) * 3 + j].GetProcessedString() + "_" + battleState.machineInstructionQueues[( i - 1 ) * 3 + j].GetUnprocessedString(), Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 624, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
+							e.Graphics.DrawString( "r: " + battleState.machineStates[( i - 1 ) * 3 + j].quantityOfWater, Font, Brushes.White, 528, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
+							e.Graphics.DrawString( "w: " + battleState.machineStates[( i - 1 ) * 3 + j].waitTime, Font, Brushes.White, 576, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
+							e.Graphics.DrawString( "i: " + battleState.machineInstructionQueues[( i - 1 ) * 3 + j].GetProcessedString() + "_" + battleState.machineInstructionQueues[( i - 1 ) * 3 + j].GetUnprocessedString(), Font, Brushes.White, 624, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
 						} else {
-							e.Graphics.DrawString( "ryoma: " + battleState.machineStates[( i - 1 ) * 3 + j].quantityOfWater, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 528, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
-							e.Graphics.DrawString( "carryover: " + battleState.machineStates[( i - 1 ) * 3 + j].waitTime, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 608, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
+							e.Graphics.DrawString( "ryoma: " + battleState.machineStates[( i - 1 ) * 3 + j].quantityOfWater, Font, Brushes.White, 528, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
+							e.Graphics.DrawString( "carryover: " + battleState.machineStates[( i - 1 ) * 3 + j].waitTime, Font, Brushes.White, 608, 24 + ( i - 1 ) * 64 + 16 + j * 16 );
 						}
 					}
 				}
 			} else {
 				for ( int i = 0; i < result.scores.Length; i++ ) {
 					int courtId = result.scores[i].courtId;
-					e.Graphics.DrawString( result.scores[i].rank + ":", Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 500, 56 + i * 48 );
+					e.Graphics.DrawString( result.scores[i].rank + ":", Font, Brushes.White, 500, 56 + i * 48 );
 					e.Graphics.DrawImage( pictureBox_Pallet.Image, new Rectangle( 512, 56 + i * 48, 12, 12 ), new Rectangle( 24, 84 + ( courtId - 1 ) * 12, 12, 12 ), GraphicsUnit.Pixel );
-					e.Graphics.DrawString( gameInformation.teamNames[courtId] + "(" + gameInformation.collegeNames[courtId] + ", ID:" + gameInformation.teamIds[courtId] + ")", Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 528, 56 + i * 48 );
-					e.Graphics.DrawString( Messages.Territories + ": " + result.scores[i].numberOfPointCells, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 528, 56 + i * 48 + 16 );
-					e.Graphics.DrawString( Messages.TotalProvision + ": " + result.scores[i].totalProvision, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 624, 56 + i * 48 + 16 );
-					e.Graphics.DrawString( Messages.TotalStock + ": " + result.scores[i].totalMachineWater, Font, new SolidBrush( Color.FromArgb( 255, 255, 255, 255 ) ), 528, 56 + i * 48 + 32 );
+					e.Graphics.DrawString( gameInformation.teamNames[courtId] + "(" + gameInformation.collegeNames[courtId] + ", ID:" + gameInformation.teamIds[courtId] + ")", Font, Brushes.White, 528, 56 + i * 48 );
+					e.Graphics.DrawString( Messages.Territories + ": " + result.scores[i].numberOfPointCells, Font, Brushes.White, 528, 56 + i * 48 + 16 );
+					e.Graphics.DrawString( Messages.TotalProvision + ": " + result.scores[i].totalProvision, Font, Brushes.White, 624, 56 + i * 48 + 16 );
+					e.Graphics.DrawString( Messages.TotalStock + ": " + result.scores[i].totalMachineWater, Font, Brushes.White, 528, 56 + i * 48 + 32 );
 				}
 			}
 		}

@@ -68,6 +68,9 @@ public class ViewerTests
         {
             BelvaliaMainForm game = MainFormTests.StartGame(host, 2);
             BelvaliaVisualizerForm form = new BelvaliaVisualizerForm();
+            Ui.Call(form, "button_Connect_Click");
+            Assert.Equal("Failed to connect.", Ui.Get<Label>(form, "label_Output").Text);
+            Assert.True(Ui.Get<Button>(form, "button_Connect").Enabled);
             Ui.Get<TextBox>(form, "textBox_ContestId").Text = "1";
             Ui.Get<TextBox>(form, "textBox_ContestPassword").Text = ContestServerHost.Password;
             Ui.Call(form, "button_Connect_Click");
