@@ -116,12 +116,12 @@ namespace BelvaliaLogPlayer
                             }
                 }
 
-                e.Graphics.DrawString(gameInformation.gameTitle, Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 8, 8);
-                e.Graphics.DrawString("session: " + session + "/" + gameInformation.sessionLimit, Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 500, 8);
+                e.Graphics.DrawString(gameInformation.gameTitle, Font, Brushes.White, 8, 8);
+                e.Graphics.DrawString("session: " + session + "/" + gameInformation.sessionLimit, Font, Brushes.White, 500, 8);
                 // Frame within the session: frame 180 shows 180/180, and frame 181 shows 1/180. At
                 // frame 0, C# remainder keeps the sign, so (-1 % 180) + 1 shows 0.
                 if (stockVisibled) e.Graphics.DrawString("frame: " + ((frame - 1) % gameConfiguration.sessionLength + 1) + "/" + gameConfiguration.sessionLength, Font,
-                             new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 628, 8);
+                             Brushes.White, 628, 8);
 
                 if (!showingResult)
                 {
@@ -135,7 +135,7 @@ namespace BelvaliaLogPlayer
                                         GraphicsUnit.Pixel);
                         e.Graphics.DrawString(
                             gameInformation.teamNames[courtId] + "(" + gameInformation.collegeNames[courtId] + ", ID:" + gameInformation.teamIds[courtId] + ")",
-                            Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 512, 24 + (courtId - 1) * 64);
+                            Font, Brushes.White, 512, 24 + (courtId - 1) * 64);
 
                         for (int j = 0; j < 3; j++)
                         {
@@ -148,24 +148,24 @@ namespace BelvaliaLogPlayer
                                 // Machine j of this court is at index (courtId - 1) * 3 + j, the
                                 // same layout used when loading.
                                 e.Graphics.DrawString("r: " + battleState.machineStates[(courtId - 1) * 3 + j].quantityOfWater,
-                                                    Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)),
+                                                    Font, Brushes.White,
                                                     528, 24 + (courtId - 1) * 64 + 16 + j * 16);
                                 e.Graphics.DrawString("w: " + battleState.machineStates[(courtId - 1) * 3 + j].waitTime,
-                                                    Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)),
+                                                    Font, Brushes.White,
                                                     576, 24 + (courtId - 1) * 64 + 16 + j * 16);
                                 // Text before the underscore is the processed part of the queue,
                                 // and text after it is the unprocessed part.
                                 e.Graphics.DrawString("i: " + battleState.machineInstructionQueues[(courtId - 1) * 3 + j].GetProcessedString() + "_" + battleState.machineInstructionQueues[(courtId - 1) * 3 + j].GetUnprocessedString(),
-                                                    Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)),
+                                                    Font, Brushes.White,
                                                     624, 24 + (courtId - 1) * 64 + 16 + j * 16);
                             }
                             else
                             {
                                 e.Graphics.DrawString("ryoma: " + battleState.machineStates[(courtId - 1) * 3 + j].quantityOfWater,
-                                                    Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)),
+                                                    Font, Brushes.White,
                                                     528, 24 + (courtId - 1) * 64 + 16 + j * 16);
                                 e.Graphics.DrawString("carryover: " + battleState.machineStates[(courtId - 1) * 3 + j].waitTime,
-                                                    Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)),
+                                                    Font, Brushes.White,
                                                     608, 24 + (courtId - 1) * 64 + 16 + j * 16);
                             }
                         }
@@ -179,20 +179,20 @@ namespace BelvaliaLogPlayer
                     {
                         int courtId = result.scores[i].courtId;
                         e.Graphics.DrawString(result.scores[i].rank + ":" ,
-                                            Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 500, 56 + i * 48);
+                                            Font, Brushes.White, 500, 56 + i * 48);
                         e.Graphics.DrawImage(pictureBox_Pallet.Image,
                             new Rectangle(512, 56 + i * 48, 12, 12),
                             new Rectangle(24, 84 + (courtId - 1) * 12, 12, 12),
                             GraphicsUnit.Pixel);
                         e.Graphics.DrawString(
                             gameInformation.teamNames[courtId] + "(" + gameInformation.collegeNames[courtId] + ", ID:" + gameInformation.teamIds[courtId] + ")",
-                            Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 528, 56 + i * 48);
+                            Font, Brushes.White, 528, 56 + i * 48);
                         e.Graphics.DrawString(Messages.Territories + ": " + result.scores[i].numberOfPointCells,
-                                            Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 528, 56 + i * 48 + 16);
+                                            Font, Brushes.White, 528, 56 + i * 48 + 16);
                         e.Graphics.DrawString(Messages.TotalProvision + ": " + result.scores[i].totalProvision,
-                                            Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 624, 56 + i * 48 + 16);
+                                            Font, Brushes.White, 624, 56 + i * 48 + 16);
                         e.Graphics.DrawString(Messages.TotalStock + ": " + result.scores[i].totalMachineWater,
-                                            Font, new SolidBrush(Color.FromArgb(255, 255, 255, 255)), 528, 56 + i * 48 + 32);
+                                            Font, Brushes.White, 528, 56 + i * 48 + 32);
 
                     }
                 }
@@ -208,9 +208,10 @@ namespace BelvaliaLogPlayer
                 gameInformation = null;
 
                 GameInformation newGameInformation = new GameInformation();
+                StreamReader reader = null;
                 try
                 {
-                    StreamReader reader = new StreamReader(fileName);
+                    reader = new StreamReader(fileName);
                     newGameInformation.sessionLimit = Int32.Parse(reader.ReadLine());
                     newGameInformation.gameTitle = Path.GetFileName(fileName);
                     newGameInformation.numberOfMachines = 18;
@@ -254,7 +255,7 @@ namespace BelvaliaLogPlayer
                     }
 
                     // Indexed [session, machine]. Each team line is expected to hold three tokens,
-                    // one per machine.
+                    // one per machine; any further tokens are ignored.
                     instructions = new string[newGameInformation.sessionLimit, 3 * 6];
 
                     for (int s = 0; s < newGameInformation.sessionLimit; s++)
@@ -265,7 +266,7 @@ namespace BelvaliaLogPlayer
                         for (int teamId = 0; teamId < 6; teamId++)
                         {
                             columns = reader.ReadLine().Split(' ');
-                            for (int j = 0; j < columns.Length; j++)
+                            for (int j = 0; j < columns.Length && j < 3; j++)
                             {
                                 instructions[s, teamId * 3 + j] = columns[j];
                             }
@@ -290,6 +291,7 @@ namespace BelvaliaLogPlayer
                 }
                 catch
                 {
+                    if (reader != null) reader.Close();
                     MessageBox.Show(Messages.FailedToLoadTheFile);
                 }
             }
