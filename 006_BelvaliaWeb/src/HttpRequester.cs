@@ -52,9 +52,9 @@ namespace Belvalia.Web{
       webClient.DownloadStringCompleted += new DownloadStringCompletedEventHandler(DownloadCompleted);
       webClient.DownloadStringAsync(uri);
       webClient.Encoding = System.Text.Encoding.UTF8;
-      // Polls every 200 ms for up to timeOut seconds; for example 5 s gives 25 polls before the
-      // request is cancelled.
-      for(int i = 0; webClient.IsBusy && i < 1000 * timeOut; i += 200) Thread.Sleep(200);
+      // Polls every 200 ms for up to timeOut seconds, until the completion handler has run; for
+      // example 5 s gives 25 polls before the request is cancelled.
+      for(int i = 0; (webClient.IsBusy || sending) && i < 1000 * timeOut; i += 200) Thread.Sleep(200);
       if(webClient.IsBusy) webClient.CancelAsync();
       webClient.Dispose();
     }
@@ -112,8 +112,8 @@ namespace Belvalia.Web{
       timeOut = 5;
       thread = new Thread(new ThreadStart(download));
       thread.Start();
-      // Join makes this call blocking, with result set by the completion handler; if the handler
-      // has not run yet, "" is returned.
+      // Join makes this call blocking; download waits for the completion handler, so result is
+      // set by then unless the request timed out.
       thread.Join();
       return result;
     }
