@@ -385,8 +385,8 @@ namespace BelvaliaMain
         static string QuoteArgument(string value)
         {
             // Follows the Windows command-line parsing rules. A value without spaces, tabs or
-            // quotes is passed unchanged, and so is an empty value.
-            if (string.IsNullOrEmpty(value) || value.IndexOfAny(new char[] { ' ', '\t', '"' }) < 0)
+            // quotes is passed unchanged; an empty value becomes "" so that it still counts.
+            if (value == null || value.Length > 0 && value.IndexOfAny(new char[] { ' ', '\t', '"' }) < 0)
             {
                 return value;
             }
@@ -658,9 +658,14 @@ namespace BelvaliaMain
                     resultLogStreamWriter = null;
                 }
                 //出力をログファイルに出力
-                writeOutputLog(textBox_Output.Text);
-
-                textBox_Output.AppendText("\r\n" + Belvalia.Message.Messages.TheLogFilesHasBeenSaved + "\r\n");
+                if (writeOutputLog(textBox_Output.Text))
+                {
+                    textBox_Output.AppendText("\r\n" + Belvalia.Message.Messages.TheLogFilesHasBeenSaved + "\r\n");
+                }
+                else
+                {
+                    textBox_Output.AppendText("\r\n" + Belvalia.Message.Messages.FailedToSaveTheFile + "\r\n");
+                }
                 button_RunLogPlayer.Enabled = true;
                 button_Reset.Enabled = true;
             }
@@ -671,11 +676,16 @@ namespace BelvaliaMain
         {
             try
             {
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(LogFilePath("_OutputLog.txt"));
-                sw.Write(str);
-                sw.Close();
+                // The writer is closed even when the write fails; a failure is reported as false.
+                using (System.IO.StreamWriter sw = new System.IO.StreamWriter(LogFilePath("_OutputLog.txt")))
+                {
+                    sw.Write(str);
+                }
             }
-            catch { }
+            catch
+            {
+                return false;
+            }
             return true;
         }
 
