@@ -51,9 +51,9 @@ namespace Belvalia.Config
 				System.IO.StreamReader sr = new System.IO.StreamReader( "cfg.cfg" ) ;
 				
 				// Line order is fixed: language, prefix, test flag. Must match SaveFile. A short
-				// file yields null for missing lines.
-				language = sr.ReadLine();
-				urlPrefix = sr.ReadLine();
+				// file keeps the defaults for the missing language and prefix lines.
+				language = sr.ReadLine() ?? language;
+				urlPrefix = sr.ReadLine() ?? urlPrefix;
 				string _testMode = sr.ReadLine();
 				// Only the exact text "true" enables test mode.
 				if (_testMode == "true") {
