@@ -253,8 +253,12 @@ namespace Mizuhanome {
 			}
 
 			//送信する----
-			byte[] responseRaw = webClient.UploadValues(resultURL, values);
-			webClient.Dispose();
+			byte[] responseRaw;
+			try {
+				responseRaw = webClient.UploadValues(resultURL, values);
+			} finally {
+				webClient.Dispose();
+			}
 
 			//結果を処理する----
 			string responseString = System.Text.Encoding.UTF8.GetString(responseRaw);
@@ -557,8 +561,12 @@ namespace Mizuhanome {
 			}
 
 			//送信する----
-			byte[] returnRaw = client.UploadValues(setResultURL, postData);
-			client.Dispose();
+			byte[] returnRaw;
+			try {
+				returnRaw = client.UploadValues(setResultURL, postData);
+			} finally {
+				client.Dispose();
+			}
 			
 			//結果を処理する----
 			string returnString = System.Text.Encoding.UTF8.GetString(returnRaw);
