@@ -351,9 +351,9 @@ namespace BelvaliaVisualizer {
 					// stored for session 2.
 					if ( frame % 180 == 0 ) {
 						// If the next session's instructions have not arrived, the frame state is
-						// reset to the server's state. The clock is then pulled back 4000 ms, so
-						// that playback resumes one second before the synchronized point, as at
-						// startup.
+						// reset to the server's state. The clock is then pulled back 4000 ms, one
+						// 3000 ms session and one second, so that once the next session arrives
+						// playback trails it by about one second, as at startup.
 						if ( !instructionValidity[frame / 180 + 1] ) {
 							synchronizedGameProcessor.GetBattleState().CopyStates( frameBattleState );
 							frame = synchronizedSession * 180;
