@@ -77,7 +77,7 @@ namespace Belvalia
 		{
 			this.processedFrame = 0;
 			this.dataPipeline.OutputSessionNumber(this.processedSession = 1);
-			this.dataPipeline.OutputProcessState(processState = 1);
+			this.dataPipeline.OutputProcessState(processState = ProcessState.RUNNING);
 			dataPipeline.AcceptUploadInstructions();
 		}
 		/// <summary>
@@ -85,8 +85,8 @@ namespace Belvalia
 		/// </summary>
 		public void RunSession()
 		{
-			// Runs only in the running state (1). Otherwise the call does nothing.
-			if (this.processState != 1) { return; }
+			// Runs only in the running state. Otherwise the call does nothing.
+			if (this.processState != ProcessState.RUNNING) { return; }
 
 			// The next session number is announced before the queues are read, so later uploads go
 			// to the following session.
@@ -111,7 +111,7 @@ namespace Belvalia
 			if (this.processedSession > this.gameInformation.sessionLimit)
 			{
 				this.dataPipeline.OutputSessionNumber(this.processedSession);
-				this.dataPipeline.OutputProcessState(this.processState = 2);
+				this.dataPipeline.OutputProcessState(this.processState = ProcessState.IDLING);
 			}
 			else
 			{
