@@ -41,7 +41,7 @@ namespace Belvalia.Config
 		private static GeneralConfig config = new GeneralConfig();
 		
 		public string language = "ja-JP";
-		public string urlPrefix = "http://game-server.example";
+		public string urlPrefix = defaultUrlPrefix;
 		public bool testMode = true;
 		
 		private GeneralConfig() {
