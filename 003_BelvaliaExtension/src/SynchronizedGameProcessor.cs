@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace Belvalia.Extension {
     public class SynchronizedGameProcessor : GameProcessor {
         public int inputSessionCounter;
@@ -13,7 +11,7 @@ namespace Belvalia.Extension {
         /// 既に最新のセッションまで計算し終わっている場合は, 計算を行わずにリターンします．
         /// </summary>
         public void UpdateSynchronized() {
-            if (processState != Belvalia.ProcessState.RUNNING) {
+            if (processState != ProcessState.RUNNING) {
                 return;
             }
             // The session number is fetched only every 12 calls; the cached value is used in
@@ -23,11 +21,10 @@ namespace Belvalia.Extension {
             }
             inputSessionCounter++;
             int latestFrame = sessionNumber * gameConfiguration.sessionLength;
-            int nextSessionFrame = 0;
             // Rounds up, e.g. session length 60, session 3 and 100 frames processed give
             // (80+59)/60 = 2 passes; when already caught up this is zero or less and nothing runs.
-            nextSessionFrame = (latestFrame - processedFrame + gameConfiguration.sessionLength - 1) / gameConfiguration.sessionLength;
-            for (int i = 0; i < nextSessionFrame; i++) {
+            int framesToRun = (latestFrame - processedFrame + gameConfiguration.sessionLength - 1) / gameConfiguration.sessionLength;
+            for (int i = 0; i < framesToRun; i++) {
                 // At a session boundary, the previous moves and state are loaded before the first
                 // frame runs.
                 if (processedFrame % gameConfiguration.sessionLength == 0) {
