@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace Belvalia.Extension {
     public class HexagonalMap : Map {
         /// <summary>
@@ -41,7 +39,7 @@ namespace Belvalia.Extension {
 
         // 指定した座標を回転して求めた結果を返す
         // mapWidth : マップの幅
-        // positoin : 回転前の座標
+        // position : 回転前の座標
         // basePosition : 回転の中心座標
         // numberOfRotation : 回転させる回数（右隣の座標は1回転）
         public static int GetRotatedPosition(int position, int mapWidth, int basePosition, int numberOfRotation) {
@@ -54,10 +52,10 @@ namespace Belvalia.Extension {
             // Each pass turns one sixth around the base, e.g. with width 5 and base 12, position
             // 13 becomes 18.
             for (int i = 0; i < numberOfRotation; i++) {
-                int w = px - py + by; // 右にずらすのを +1　と定義
-                int h = px - bx + by; // 右下にずらすのを +w_size と定義
-                px = w;
-                py = h;
+                int rotatedX = px - py + by; // 右にずらすのを +1　と定義
+                int rotatedY = px - bx + by; // 右下にずらすのを +w_size と定義
+                px = rotatedX;
+                py = rotatedY;
             }
             return py * mapWidth + px;
         }
