@@ -83,7 +83,7 @@ namespace Belvalia.Web{
       // Instruction text is appended without URL encoding, so it must contain only characters that
       // are valid in a query string.
       for(int i = 0; i < instructions.Length; i++) sendString += "&machine_" + (i + 1) + "=" + instructions[i];
-      sendedUrl = (string)sendString.Clone();
+      sendedUrl = sendString;
       uri = new Uri(sendString);        
       timeOut = 5;
       thread = new Thread(new ThreadStart(download));
@@ -96,7 +96,7 @@ namespace Belvalia.Web{
       string sendString = urlPrefix + "/system/command/";
       for(int i = 0; i < instructions.Length; i++) sendString += "machine_" + (i + 1) + "=" + instructions[i] + "&";
       sendString += "token="+token+"&"+"contest_id="+contestId;
-      sendedUrl = (string)sendString.Clone();
+      sendedUrl = sendString;
       uri = new Uri(sendString);
       timeOut = 5;
       thread = new Thread(new ThreadStart(download));
@@ -106,7 +106,7 @@ namespace Belvalia.Web{
     {
       if(thread != null && thread.IsAlive) return "";
       string sendString = urlPrefix + "/api/get_session_status.pl?contest_id=" + contestId;
-      sendedUrl = (string)sendString.Clone();
+      sendedUrl = sendString;
       uri = new Uri(sendString);
       result = "";
       timeOut = 5;
@@ -121,7 +121,7 @@ namespace Belvalia.Web{
     {
       if(thread != null && thread.IsAlive) return "";
       string sendString = urlPrefix + "/system/map/contest_id=" + contestId;
-      sendedUrl = (string)sendString.Clone();
+      sendedUrl = sendString;
       uri = new Uri(sendString);
       result = "";
       // The map download gets 20 s instead of the usual 5 s.
@@ -135,7 +135,7 @@ namespace Belvalia.Web{
     {
       if(thread != null && thread.IsAlive) return "";
       string sendString = urlPrefix + "/create_game.pl";
-      sendedUrl = (string)sendString.Clone();
+      sendedUrl = sendString;
       uri = new Uri(sendString);
       result = "";
       timeOut = 30;
@@ -148,7 +148,7 @@ namespace Belvalia.Web{
     {
       string sendString = urlPrefix + "/create_game.pl";
       string mapCells = "";
-      sendedUrl = (string)sendString.Clone();
+      sendedUrl = sendString;
       uri = new Uri(sendString);
       int i,j;
       for(i=0; i < map.height; i++){
@@ -167,7 +167,7 @@ namespace Belvalia.Web{
       data.Add("contest_password",contestPassword);
       data.Add("game_name",gameTitle);
       data.Add("game_map",mapCells);
-      data.Add("game_total_session",+sessionLimit+""); 
+      data.Add("game_total_session",sessionLimit+""); 
       for ( i = 0; i < teamIds.Length; i++ ){  
         data.Add("team_id_" + (i+1),teamIds[i]+"");
         // initialPositions holds three entries per team in team order and must have at least
