@@ -96,10 +96,10 @@ namespace Belvalia.Web{
       int mapWidth = gameInformation.map.width;
       int mapHeight = gameInformation.map.height;
       gameInformation.map.cells = new int[mapWidth * mapHeight];
-      string[] msplit = reader.lookup("/data/map").Split(new char[]{','});
+      string[] mapCells = reader.lookup("/data/map").Split(new char[]{','});
       for(int r = 0; r < mapHeight; r++){
         for(int c = 0; c < mapWidth; c++){
-          if(r * mapWidth + c < msplit.Length) gameInformation.map.cells[r * mapWidth + c] = int.Parse(msplit[r * mapWidth + c]);
+          if(r * mapWidth + c < mapCells.Length) gameInformation.map.cells[r * mapWidth + c] = int.Parse(mapCells[r * mapWidth + c]);
           else gameInformation.map.cells[r * mapWidth + c] = 0;
         }
       }
@@ -118,14 +118,14 @@ namespace Belvalia.Web{
         gameInformation.teamIds[t] = int.Parse(siteReader.lookup("/root/id"));
         gameInformation.collegeNames[t] = siteReader.lookup("/root/domain");
         gameInformation.teamNames[t] = siteReader.lookup("/root/name");
-        string[] ip = siteReader.lookup("/root/start_position").Split(new char[]{','});
+        string[] positions = siteReader.lookup("/root/start_position").Split(new char[]{','});
         // Reads up to three positions; with fewer, the remaining machine slots stay null.
-        for(int i = 0; i < ip.Length && i < 3; i++){
+        for(int i = 0; i < positions.Length && i < 3; i++){
           gameInformation.initialMachineStates[m++] = new MachineState(
             gameInformation.teamIds[t],
             t,
             i + 1,
-            int.Parse(ip[i]),
+            int.Parse(positions[i]),
             0,
             0
           );
