@@ -129,7 +129,7 @@ namespace BelvaliaGameEditor
 						position = HexagonalMap.GetRotatedPosition(position, map.width, HexagonalMap.GetCenter(map.width, map.height), 1);
 					}
 				}
-				else // Initial positon of a piece
+				else // Initial position of a piece
 				{
 					int teamIndex = currentColor / 5 - 1;
 					int pieceIndex = currentColor % 5;
@@ -141,7 +141,7 @@ namespace BelvaliaGameEditor
 							changedFlag = true;
 						}
 						teamIndex = (teamIndex + 1) % 6;
-						position = Belvalia.Extension.HexagonalMap.GetRotatedPosition(position, map.width, Belvalia.Extension.HexagonalMap.GetCenter(map.width, map.height), 1);
+						position = HexagonalMap.GetRotatedPosition(position, map.width, HexagonalMap.GetCenter(map.width, map.height), 1);
 					}
 				}
 				if (changedFlag) pictureBox_Map.Invalidate();
@@ -149,12 +149,12 @@ namespace BelvaliaGameEditor
 			else if (e.Button == MouseButtons.Right)
 			{
 				bool changedFlag = false;
-				bool flag2 = false;
+				bool foundInitialPosition = false;
 				for (int k = 0; k < initialPositions.Length; k++)
 				{
 					if (position == initialPositions[k])
 					{
-						flag2 = true;
+						foundInitialPosition = true;
 						if (currentColor != (k / 3 + 1) * 5 + k % 3)
 						{
 							currentColor = (k / 3 + 1) * 5 + k % 3;
@@ -162,7 +162,7 @@ namespace BelvaliaGameEditor
 						}
 					}
 				}
-				if (!flag2 && currentColor != map.cells[position])
+				if (!foundInitialPosition && currentColor != map.cells[position])
 				{
 					currentColor = map.cells[position];
 					changedFlag = true;
@@ -202,7 +202,7 @@ namespace BelvaliaGameEditor
 				}
 			for (int i = 0; i < 6 * 3; i++)
 			{
-				int position = initialPositions[i], x = position % map.width, y = position / map.height;
+				int position = initialPositions[i], x = position % map.width, y = position / map.width;
 				e.Graphics.DrawImage(pictureBox_Pallet.Image,
 					new Rectangle(120 + x * 12 - y * 6, y * 9, 12, 12),
 					new Rectangle((i % 3) * 12, (i / 3 + 1) * 12, 12, 12), GraphicsUnit.Pixel);
@@ -273,15 +273,15 @@ namespace BelvaliaGameEditor
 						for (int j = 0; j < this.comboBox_Team[i].Items.Count; j++)
 							if (((Team)this.comboBox_Team[i].Items[j]).teamId == teamId)
 								this.comboBox_Team[i].SelectedIndex = j;
-						string[] sa = streamReader.ReadLine().Split(new char[] { ' ' });
+						string[] values = streamReader.ReadLine().Split(new char[] { ' ' });
 						for (int j = 0; j < 3; j++)
-							positions[i * 3 + j] = int.Parse(sa[j]);
+							positions[i * 3 + j] = int.Parse(values[j]);
 					}
 					for (int i = 0; i < map.height; i++)
 					{
-						string[] sa = streamReader.ReadLine().Split(new char[] { ' ' });
+						string[] values = streamReader.ReadLine().Split(new char[] { ' ' });
 						for (int j = 0; j < map.width; j++)
-							cells[i * map.width + j] = int.Parse(sa[j]);
+							cells[i * map.width + j] = int.Parse(values[j]);
 					}
 					streamReader.Close();
 					this.textBox_GameTitle.Text = gameTitle;
@@ -370,16 +370,16 @@ namespace BelvaliaGameEditor
 			KXmlReader xmlReader = KXmlReader.CreateFromString(result);
 			bool completeFlag = false;
 
-			foreach (KXmlReader t0 in xmlReader.findObject("/html/body/form/table"))
+			foreach (KXmlReader tableReader in xmlReader.findObject("/html/body/form/table"))
 			{
 				if (completeFlag) break;
-				foreach (KXmlReader t1 in t0.findObject("/root/tr"))
+				foreach (KXmlReader rowReader in tableReader.findObject("/root/tr"))
 				{
 					if (completeFlag) break;
-					foreach (KXmlReader t2 in t1.findObject("/root/td"))
+					foreach (KXmlReader cellReader in rowReader.findObject("/root/td"))
 					{
 						if (completeFlag) break;
-						string selectTag = t2.lookup("/root/select");
+						string selectTag = cellReader.lookup("/root/select");
 						if (selectTag != null)
 						{
 							Regex regex = new Regex("<option value=\"([0-9]*)\"[^>]*>([^<]*?)</option>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
