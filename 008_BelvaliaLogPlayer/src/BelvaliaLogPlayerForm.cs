@@ -39,7 +39,7 @@ namespace BelvaliaLogPlayer
 
         private void pictureBox_Map_Paint(object sender, PaintEventArgs e)
         {
-            // Shares this lock with LoadLog and SetCurrentSession, so a paint never sees state
+            // Shares this lock with LoadLog and SetCurrentFrame, so a paint never sees state
             // that is being replaced.
             lock (this)
             {
@@ -52,7 +52,7 @@ namespace BelvaliaLogPlayer
 
                 // Session number shown in the header. With a session length of 180, frame 0 gives
                 // 0, frames 1 to 180 give 1, and frame 181 gives 2.
-                session = (frame + 179) / gameConfiguration.sessionLength;
+                session = (frame + gameConfiguration.sessionLength - 1) / gameConfiguration.sessionLength;
                 // The ranking replaces the machine view only on the final frame and only while the
                 // checkbox is ticked.
                 showingResult = checkBox_ResultVisibled.Checked && frame == gameInformation.sessionLimit * gameConfiguration.sessionLength;
@@ -92,16 +92,16 @@ namespace BelvaliaLogPlayer
                             }
                         }
 
-                if (!showingResult) for (int machineId = 0; machineId < 18; machineId++)
+                if (!showingResult) for (int machineId = 0; machineId < gameInformation.numberOfMachines; machineId++)
                         {
-                            int machineIdValue = battleState.machineStates[machineId].position;
-                            int x = machineIdValue % map.width;
-                            int y = machineIdValue / map.height;
+                            int position = battleState.machineStates[machineId].position;
+                            int x = position % map.width;
+                            int y = position / map.width;
                             // Machines are drawn 4 px above their cell. The sprite column is
                             // machineId % 3, and the row is machineId / 3 + 1, one row per court.
                             e.Graphics.DrawImage(pictureBox_Pallet.Image,
                                             new Rectangle(120 + x * 12 - y * 6, 24 + y * 9 - 4, 12, 12),
-                                            new Rectangle(((int)(machineId % 3) * 12), ((int)(machineId / 3) + 1) * 12, 12, 12),
+                                            new Rectangle((machineId % 3) * 12, (machineId / 3 + 1) * 12, 12, 12),
                                             GraphicsUnit.Pixel);
                         }
                 else
@@ -223,13 +223,13 @@ namespace BelvaliaLogPlayer
 
                     newGameInformation.map = new Map();
                     newGameInformation.map.cells = new int[41 * 41];
-                    newGameInformation.initialMachineStates = new MachineState[6 * 3];
+                    newGameInformation.initialMachineStates = new MachineState[newGameInformation.numberOfMachines];
 
                     newGameInformation.map.width = 41;
                     newGameInformation.map.height = 41;
 
                     string[] columns;
-                    for (int teamId = 1; teamId <= 6; teamId++)
+                    for (int teamId = 1; teamId <= newGameInformation.numberOfTeams; teamId++)
                     {
                         // Team line format: team id followed by the three machines' starting
                         // positions.
@@ -256,14 +256,14 @@ namespace BelvaliaLogPlayer
 
                     // Indexed [session, machine]. Each team line is expected to hold three tokens,
                     // one per machine; any further tokens are ignored.
-                    instructions = new string[newGameInformation.sessionLimit, 3 * 6];
+                    instructions = new string[newGameInformation.sessionLimit, newGameInformation.numberOfMachines];
 
                     for (int s = 0; s < newGameInformation.sessionLimit; s++)
                     {
                         // The line before each session's six team lines is skipped without being
                         // read.
                         reader.ReadLine();
-                        for (int teamId = 0; teamId < 6; teamId++)
+                        for (int teamId = 0; teamId < newGameInformation.numberOfTeams; teamId++)
                         {
                             columns = reader.ReadLine().Split(' ');
                             for (int j = 0; j < columns.Length && j < 3; j++)
@@ -286,7 +286,7 @@ namespace BelvaliaLogPlayer
                     frame = 0;
                     // frame was just set to 0, so this takes the rebuild branch and starts from a
                     // fresh BattleState for the new log.
-                    SetCurrentSession(0);
+                    SetCurrentFrame(0);
                     pictureBox_Map.Invalidate();
                 }
                 catch
@@ -305,7 +305,7 @@ namespace BelvaliaLogPlayer
             if (dialog.ShowDialog() == DialogResult.OK) LoadLog(dialog.FileName);
         }
 
-        private void SetCurrentSession(int _frame)
+        private void SetCurrentFrame(int newFrame)
         {
             lock (this)
             {
@@ -314,13 +314,13 @@ namespace BelvaliaLogPlayer
                 // BattleState only runs forward. Seeking backwards, or to the same frame, rebuilds
                 // it from the initial state and replays from frame 0, so the cost grows with the
                 // target frame.
-                if (frame >= _frame)
+                if (frame >= newFrame)
                 {
                     battleState = new BattleState(gameConfiguration, gameInformation, null);
                     frame = 0;
                 } 
 
-                for (int f = frame; f < _frame; f++)
+                for (int f = frame; f < newFrame; f++)
                 {
                     // At each session boundary, fresh queues are loaded from row f /
                     // sessionLength. Queue i uses column i, matching the (team - 1) * 3 + machine
@@ -339,7 +339,7 @@ namespace BelvaliaLogPlayer
                     // already executes that session's instructions.
                     battleState.RunFrame();
                 }
-                frame = _frame;
+                frame = newFrame;
 
                 textBox_Frame.Text = frame + "/" + (gameInformation.sessionLimit * gameConfiguration.sessionLength);
 
@@ -349,7 +349,7 @@ namespace BelvaliaLogPlayer
 
         private void hScrollBar_CurrentFrame_ValueChanged(object sender, EventArgs e)
         {
-            SetCurrentSession(hScrollBar_CurrentFrame.Value);
+            SetCurrentFrame(hScrollBar_CurrentFrame.Value);
         }
 
         private void checkBox_ResultVisibled_CheckedChanged(object sender, EventArgs e)
@@ -361,9 +361,9 @@ namespace BelvaliaLogPlayer
         {
             try
             {
-                // Jumps to the next multiple of 180 frames. Past the scrollbar maximum the setter
+                // Jumps to the next multiple of the session length. Past the scrollbar maximum the setter
                 // throws, and the exception is swallowed, so the button does nothing at the end.
-                hScrollBar_CurrentFrame.Value = (frame / 180 + 1) * 180;
+                hScrollBar_CurrentFrame.Value = (frame / gameConfiguration.sessionLength + 1) * gameConfiguration.sessionLength;
             }
             catch (ArgumentOutOfRangeException)
             {
@@ -374,9 +374,9 @@ namespace BelvaliaLogPlayer
         {
             try
             {
-                // From frames 0 to 179 the target is -180. The setter throws, and the exception is
-                // swallowed, so nothing happens.
-                hScrollBar_CurrentFrame.Value = (frame / 180 - 1) * 180;
+                // Within the first session the target is negative. The setter throws, and the
+                // exception is swallowed, so nothing happens.
+                hScrollBar_CurrentFrame.Value = (frame / gameConfiguration.sessionLength - 1) * gameConfiguration.sessionLength;
             }
             catch (ArgumentOutOfRangeException)
             {
