@@ -80,7 +80,7 @@ namespace BelvaliaMain
         /// is returned exactly once.
         /// </summary>
         public String GetLogString() {
-            String retStr = (String)str.Clone();
+            String retStr = str;
             // Assigning a new string leaves the returned value untouched, because strings are
             // immutable.
             str = "";
