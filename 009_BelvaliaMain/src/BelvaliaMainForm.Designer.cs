@@ -208,7 +208,7 @@ namespace BelvaliaMain
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.Name = "BelvaliaMainForm";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.BelvaliaMainForm_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BelvaliaMainForm_FormClosing);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -50,7 +50,7 @@ namespace BelvaliaMain
         public string[] acTokens;//ドライバ通信の認証トークン
 
         //フォーム表示イベント
-        private void Form1_Load(object sender, EventArgs e)
+        private void BelvaliaMainForm_Load(object sender, EventArgs e)
         {
             if (formInformationFactory.AdditionalFunctionHidden())
             {
@@ -200,7 +200,7 @@ namespace BelvaliaMain
                         }
                         else
                         {
-                            mapString += " " + gameInformation.map.cells[i * mapWidth + j]; ;
+                            mapString += " " + gameInformation.map.cells[i * mapWidth + j];
                         }
                     }
                 }
@@ -259,7 +259,7 @@ namespace BelvaliaMain
                         }
                         else
                         {
-                            mapString += " " + machinePosition[i * mapWidth + j]; ;
+                            mapString += " " + machinePosition[i * mapWidth + j];
                         }
                     }
                 }
@@ -494,7 +494,7 @@ namespace BelvaliaMain
             //処理状態コードを入手
             int processState = gameProcessor.GetProcessState();
 
-            if (processState == 1)
+            if (processState == Belvalia.ProcessState.RUNNING)
             {//セッション中のとき
                 
                 // At most one session runs per tick. If ticks fall behind, the next sessions run
@@ -519,7 +519,7 @@ namespace BelvaliaMain
 
                     processFrameTime += 3000;//processFrameTimeを１波分進める
                 }
-                if (sendNpcInstructionTime <= currentTime && processState == 1)
+                if (sendNpcInstructionTime <= currentTime && processState == Belvalia.ProcessState.RUNNING)
                 {//次にNPCが命令を送信する時間になっている場合(フレーム状態は変化した場合、次の波から行う)
                     textBox_Output.AppendText("\r\n");
                     textBox_Output.AppendText(sendNpcInstructions());//非同期にNPCの命令を送信
@@ -527,7 +527,7 @@ namespace BelvaliaMain
                     sendNpcInstructionTime += 3000;//sendNpcInstructionTimeを１波分進める
                 }
             }
-            else if (processState == 2)
+            else if (processState == Belvalia.ProcessState.IDLING)
             {//ゲーム終了したとき
                 // The timer is stopped first, so that this end branch runs only once.
                 timer_Update.Enabled = false;
@@ -873,14 +873,14 @@ namespace BelvaliaMain
                     string str = sr.ReadLine();
                     // Each line holds a team id and a token, separated by a space or a tab. Lines
                     // with fewer than two fields are skipped.
-                    string[] ss = str.Split(new char[] { ' ', '\t' });
-                    if (ss.Length >= 2)
+                    string[] fields = str.Split(new char[] { ' ', '\t' });
+                    if (fields.Length >= 2)
                     {
                         try
                         {
                             // Lines with a non-numeric id or an id outside 0 to 10999 are skipped.
                             // If an id appears twice, the later line wins.
-                            acTokens[int.Parse(ss[0])] = ss[1];
+                            acTokens[int.Parse(fields[0])] = fields[1];
                         }
                         catch
                         {
