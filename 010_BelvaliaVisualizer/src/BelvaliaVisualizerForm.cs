@@ -347,16 +347,16 @@ namespace BelvaliaVisualizer {
 				// Frames are replayed one at a time until the replay catches up with the
 				// time-derived frame, so a slow tick runs several frames.
 				while ( showFrame > frame ) {
-					// Each 180-frame boundary starts a session; frame 180 uses the instructions
-					// stored for session 2.
-					if ( frame % 180 == 0 ) {
+					// Each session boundary starts a session; with 180 frames a session, frame 180
+					// uses the instructions stored for session 2.
+					if ( frame % gameConfiguration.sessionLength == 0 ) {
 						// If the next session's instructions have not arrived, the frame state is
 						// reset to the server's state. The clock is then pulled back 4000 ms, one
 						// 3000 ms session and one second, so that once the next session arrives
 						// playback trails it by about one second, as at startup.
-						if ( !instructionValidity[frame / 180 + 1] ) {
+						if ( !instructionValidity[frame / gameConfiguration.sessionLength + 1] ) {
 							synchronizedGameProcessor.GetBattleState().CopyStates( frameBattleState );
-							frame = synchronizedSession * 180;
+							frame = synchronizedSession * gameConfiguration.sessionLength;
 							currentTime = synchronizedSession * 3000 - 4000;
 
 							label_Output.Text = Messages.Synchronizing;
@@ -365,8 +365,8 @@ namespace BelvaliaVisualizer {
 							break;
 						}
 
-						if ( allInstructions[frame / 180 + 1] != null ) {
-							frameBattleState.SetMachineInstructionQueues( allInstructions[frame / 180 + 1] );
+						if ( allInstructions[frame / gameConfiguration.sessionLength + 1] != null ) {
+							frameBattleState.SetMachineInstructionQueues( allInstructions[frame / gameConfiguration.sessionLength + 1] );
 						}
 
 						label_Output.Text = "";
@@ -399,7 +399,7 @@ namespace BelvaliaVisualizer {
 			bool showFrame = checkBox_ShowFrameProcess.Checked;
 			// In frame mode, the ranking appears only after the replay reaches the last session.
 			// Otherwise it appears as soon as the result exists.
-			bool showResult = result != null && ( frame / 180 >= gameInformation.sessionLimit || !showFrame );
+			bool showResult = result != null && ( frame / gameConfiguration.sessionLength >= gameInformation.sessionLimit || !showFrame );
 
 			if ( showFrame ) {
 				battleState = frameBattleState;
@@ -459,9 +459,9 @@ namespace BelvaliaVisualizer {
 			e.Graphics.DrawString( gameInformation.gameTitle, Font, Brushes.White, 8, 8 );
 
 			if ( showFrame ) {
-				// (frame + 179) / sessionLength rounds up. For example, frame 1 through frame 180
-				// show as session 1 when the session length is 180.
-				e.Graphics.DrawString( "session: " + ( ( frame + 179 ) / gameConfiguration.sessionLength ) + "/" + gameInformation.sessionLimit, Font, Brushes.White, 500, 8 );
+				// (frame + sessionLength - 1) / sessionLength rounds up. For example, frame 1 through
+				// frame 180 show as session 1 when the session length is 180.
+				e.Graphics.DrawString( "session: " + ( ( frame + gameConfiguration.sessionLength - 1 ) / gameConfiguration.sessionLength ) + "/" + gameInformation.sessionLimit, Font, Brushes.White, 500, 8 );
 				// Shows the frame within its session as 1 to sessionLength instead of 0 to
 				// sessionLength - 1.
 				e.Graphics.DrawString( "frame: " + ( ( frame - 1 ) % gameConfiguration.sessionLength + 1 ) + "/" + gameConfiguration.sessionLength, Font, Brushes.White, 628, 8 );
