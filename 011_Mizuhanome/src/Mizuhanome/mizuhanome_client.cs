@@ -519,24 +519,24 @@ namespace Mizuhanome {
 		
 		/* get_command API */
 		public ArrayList getCommand(int session) {
-			KXmlReader cXml = KXmlReader.CreateFromURL(urlPrefix + "/api/get_command.pl?contest_id=" + contestId + "&session=" + session + "&token=" + token);
+			KXmlReader commandXml = KXmlReader.CreateFromURL(urlPrefix + "/api/get_command.pl?contest_id=" + contestId + "&session=" + session + "&token=" + token);
 			
-			if( cXml.lookup("/result/status") != "OK" ) {
+			if( commandXml.lookup("/result/status") != "OK" ) {
 				return null;
 			}
 
 			ArrayList commands = new ArrayList();
 			//チームコマンドを取得する
-			foreach(KXmlReader teamXml in cXml.findObject("/result/team")) {
-				int tnum = int.Parse(teamXml.lookup("/root/team_id"));
-				int snum = int.Parse(teamXml.lookup("/root/site_number"));
-				MizuhanomeCommand teamCommand = new MizuhanomeCommand(session, tnum, snum);
+			foreach(KXmlReader teamXml in commandXml.findObject("/result/team")) {
+				int teamId = int.Parse(teamXml.lookup("/root/team_id"));
+				int siteNumber = int.Parse(teamXml.lookup("/root/site_number"));
+				MizuhanomeCommand teamCommand = new MizuhanomeCommand(session, teamId, siteNumber);
 
 				//ロボットコマンドを取得する
-				for(int mch = 1; mch <= 3; mch++) {
-					string command = teamXml.lookup("/root/machine_" + mch);
+				for(int machine = 1; machine <= 3; machine++) {
+					string command = teamXml.lookup("/root/machine_" + machine);
 					if( command != null ) {
-						teamCommand.setCommand(mch, command);
+						teamCommand.setCommand(machine, command);
 					}
 				}
 				commands.Add(teamCommand);
@@ -608,16 +608,16 @@ namespace Mizuhanome {
 			
 			//チームごとに
 			foreach(KXmlReader teamXml in returnXml.findObject("/result/team")) {
-				int tid = int.Parse(teamXml.lookup("/root/team_id"));
+				int teamId = int.Parse(teamXml.lookup("/root/team_id"));
 				
 				//機体ごとに
 				foreach(KXmlReader machineXml in teamXml.findObject("/root/machine")) {
-					int num = int.Parse(machineXml.lookup("/root/number"));
-					int pos = int.Parse(machineXml.lookup("/root/position"));
-					int cao = int.Parse(machineXml.lookup("/root/carryover"));
-					int ryo = int.Parse(machineXml.lookup("/root/ryoma"));
+					int number = int.Parse(machineXml.lookup("/root/number"));
+					int position = int.Parse(machineXml.lookup("/root/position"));
+					int carryover = int.Parse(machineXml.lookup("/root/carryover"));
+					int ryoma = int.Parse(machineXml.lookup("/root/ryoma"));
 					
-					returnData.addMachineState(tid, num, pos, ryo, cao);
+					returnData.addMachineState(teamId, number, position, ryoma, carryover);
 				}
 			}
 			
